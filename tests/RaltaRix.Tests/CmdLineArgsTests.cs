@@ -1,0 +1,27 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace RaltaRix.Tests {
+    public class CmdLineArgsTests {
+        private static string RunExample(string switches) {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "RaltaRix.Example.dll") + " " + switches) {RedirectStandardOutput = true};
+            using (var process = Process.Start(start)) {
+                var output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return output;
+            }
+        }
+
+        [Fact]
+        public void ExampleReadsItsSwitches() {
+            var output = RunExample("-lives=7 --speed=2.5 -name=Bo -god");
+            Assert.Contains("lives: 7\n", output);
+            Assert.Contains("speed: 2.5\n", output);
+            Assert.Contains("name: Bo\n", output);
+            Assert.Contains("god: True\n", output);
+        }
+    }
+}
