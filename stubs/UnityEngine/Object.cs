@@ -53,7 +53,7 @@ namespace UnityEngine {
 
         public Transform transform { get; }
 
-        internal override bool alive { get { return base.alive && (transform.parent == null || transform.parent.alive); } }
+        internal override bool alive { get { return base.alive && (transform.parent is null || transform.parent.alive); } }
 
         /// <summary>
         /// Nothing updates or renders here, so there is nothing to switch off.

@@ -19,18 +19,18 @@ namespace UnityEngine {
         public Matrix4x4 localToWorldMatrix {
             get {
                 var local = Matrix4x4.TRS(localPosition, localRotation, localScale);
-                return parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
+                return parentTransform is null ? local : parentTransform.localToWorldMatrix * local;
             }
         }
         public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
         public Vector3 position {
-            get { return parentTransform == null ? localPosition : parentTransform.localToWorldMatrix.MultiplyPoint3x4(localPosition); }
-            set { localPosition = parentTransform == null ? value : parentTransform.worldToLocalMatrix.MultiplyPoint3x4(value); }
+            get { return parentTransform is null ? localPosition : parentTransform.localToWorldMatrix.MultiplyPoint3x4(localPosition); }
+            set { localPosition = parentTransform is null ? value : parentTransform.worldToLocalMatrix.MultiplyPoint3x4(value); }
         }
         public Quaternion rotation {
-            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
-            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { return parentTransform is null ? localRotation : parentTransform.rotation * localRotation; }
+            set { localRotation = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
@@ -48,7 +48,7 @@ namespace UnityEngine {
             if (worldPositionStays) {
                 position = world.MultiplyPoint3x4(Vector3.zero);
                 rotation = worldRotation;
-                localScale = (parent == null ? world : parent.worldToLocalMatrix * world).lossyScale;
+                localScale = (parent is null ? world : parent.worldToLocalMatrix * world).lossyScale;
             }
         }
 
