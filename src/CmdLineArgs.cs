@@ -22,9 +22,8 @@ namespace RaltaRix {
                     case 0:
                         continue;
                     case 1:
-                        // Dictionary.Add throws on a repeated key, so a switch given twice makes
-                        // every query throw.
-                        args.Add(res[0], null);
+                        // A repeated key takes the later value.
+                        args[res[0]] = null;
                         continue;
                     case 2:
                         break;
@@ -32,7 +31,7 @@ namespace RaltaRix {
                         continue;
                 }
 
-                args.Add(res[0], res[1]);
+                args[res[0]] = res[1];
             }
 
             parsed = true;

@@ -105,9 +105,11 @@ namespace RaltaRix {
 
         /// <summary>
         /// Bit i stands for the i-th catalog asset in enumeration order, so 0b101 selects assets 0
-        /// and 2. A catalog is required. Shift counts wrap at 64, so asset 64 reads bit 0 again.
+        /// and 2. A catalog is required. Shift counts wrap at 64, so asset 64 reads bit 0 again,
+        /// after CheckBitmaskOverflow logs an error.
         /// </summary>
         public void FromBitmask(UInt64 mask) {
+            CheckBitmaskOverflow();
             selection.Clear();
             var i = 0;
             foreach (var asset in this.catalog.assets) {

@@ -51,10 +51,12 @@ namespace RaltaRix {
         }
 
         /// <summary>
-        /// The last set bit in catalog order wins, so 0b110 selects asset 2. A zero mask leaves the
-        /// selection as it was. A catalog is required.
+        /// The last set bit in catalog order wins, so 0b110 selects asset 2. A zero mask selects
+        /// nothing. A catalog is required.
         /// </summary>
         public void FromBitmask(UInt64 mask) {
+            CheckBitmaskOverflow();
+            this.selection = default;
             var i = 0;
             foreach (var asset in this.catalog.assets) {
                 if ((mask & (1UL << i++)) != 0) {

@@ -168,8 +168,8 @@ namespace RaltaRix {
         }
         /// <summary>
         /// Fills results without allocating and returns how many entries were written. At most
-        /// results.Length - 1 are written, keeping the nearest parents. For E under A/B/C/D, a
-        /// length-3 array gets [C, D] and 2. An empty array returns -1.
+        /// results.Length are written, keeping the nearest parents. For E under A/B/C/D, a
+        /// length-3 array gets [B, C, D] and 3. An empty array returns 0.
         /// </summary>
         public static int GetHierarchyNA(this Transform t, Transform[] results) {
             var children = 0;
@@ -179,7 +179,7 @@ namespace RaltaRix {
                 children++;
             }
 
-            children = Mathf.Min(children, results.Length - 1);
+            children = Mathf.Min(children, results.Length);
             s = t;
             for (var i = children-1; i >= 0; i--) {
                 s = results[i] = s.parent;

@@ -17,7 +17,7 @@ namespace RaltaRix.Tests {
 
         [Fact]
         public void ExampleReadsItsSwitches() {
-            var output = RunExample("-lives=7 --speed=2.5 -name=Bo -god");
+            var output = RunExample("-lives=3 -lives=7 --speed=2.5 -name=Bo -god -x 1 -y 1");
             Assert.Contains("lives: 7\n", output);
             Assert.Contains("speed: 2.5\n", output);
             Assert.Contains("name: Bo\n", output);
