@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace RaltaRix {
     /// <summary>
@@ -60,8 +61,8 @@ namespace RaltaRix {
                 Parse();
             }
 
-            // float.Parse uses the current culture's decimal separator.
-            return args.TryGetValue(name, out var value) && !string.IsNullOrEmpty(value) ? float.Parse(value) : 0f;
+            // '.' is the decimal separator whatever the current culture.
+            return args.TryGetValue(name, out var value) && !string.IsNullOrEmpty(value) ? float.Parse(value, CultureInfo.InvariantCulture) : 0f;
         }
 
         public static string GetString(string name) {

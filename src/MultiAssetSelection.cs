@@ -47,7 +47,7 @@ namespace RaltaRix {
         [SerializeField] private MultiAssetSelection<TTemplate>.ICatalogProxy _catalog = new MultiAssetSelection<TTemplate>.ICatalogProxy();
         
         [Serializable] private class ICatalogProxy : IProxy<IAssetList<TTemplate>, MultiAssetSelection<TTemplate>.ICatalogProxy> { }
-        [SerializeField] private List<TTemplate> selection;
+        [SerializeField] private List<TTemplate> selection = new List<TTemplate>();
 
         public bool this[TTemplate asset] {
             get { return selection.Contains(asset); }

@@ -26,7 +26,7 @@ namespace RaltaRix {
 
         public override string ToString() {
             var text = "";
-            text += "[" + this.selection.name + "]";
+            text += "[" + (this.selection != null ? this.selection.name : "") + "]";
             return text;
         }
         
@@ -39,15 +39,15 @@ namespace RaltaRix {
 
         public bool this[TTemplate asset] {
             get { return selection == asset; }
-            // Setting false, having no catalog, or passing an asset outside the catalog all clear
-            // the selection, even when a different asset was selected.
-            set { selection = catalog != null && catalog.assets.Contains(asset) && value ? asset : default; }
+            // Setting true with no catalog, or for an asset outside the catalog, clears the
+            // selection. Setting false clears it only when that asset is selected.
+            set { if (value || selection == asset) { selection = catalog != null && catalog.assets.Contains(asset) && value ? asset : default; } }
         }
         public bool this[string assetName] {
             get { return selection != null && selection.name == assetName; }
-            // Setting false clears the selection. Setting true takes catalog.Get(assetName), and
-            // with no catalog the selection becomes null.
-            set { selection = value ? catalog?.Get(assetName) : default; }
+            // Setting false clears the selection only when it has that name. Setting true takes
+            // catalog.Get(assetName), and with no catalog the selection becomes null.
+            set { if (value || this[assetName]) { selection = value ? catalog?.Get(assetName) : default; } }
         }
 
         /// <summary>
@@ -88,20 +88,20 @@ namespace RaltaRix {
         public bool this[UnityEngine.Object asset] { get { return selection == asset; } }
 
         public bool Intersects(IAssetSelection other) {
-            return other[this.selection];
+            return this.selection != null && other[this.selection];
         }
 
         /// <summary>
-        /// True when other holds the selected asset. An empty other gives false.
+        /// True only if every asset of other is the selected one. An empty other gives true.
         /// </summary>
         public bool Contains(IAssetSelection other) {
             foreach (var asset in other) {
-                if (selection == asset) {
-                    return true;
+                if (selection != asset) {
+                    return false;
                 }
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>

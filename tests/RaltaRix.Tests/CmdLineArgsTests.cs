@@ -5,8 +5,9 @@ using Xunit;
 
 namespace RaltaRix.Tests {
     public class CmdLineArgsTests {
-        private static string RunExample(string switches) {
+        private static string RunExample(string switches, string culture = "C.UTF-8") {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "RaltaRix.Example.dll") + " " + switches) {RedirectStandardOutput = true};
+            start.Environment["LC_ALL"] = culture;
             using (var process = Process.Start(start)) {
                 var output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
@@ -22,6 +23,7 @@ namespace RaltaRix.Tests {
             Assert.Contains("speed: 2.5\n", output);
             Assert.Contains("name: Bo\n", output);
             Assert.Contains("god: True\n", output);
+            Assert.Contains("speed: 2,5\n", RunExample("-speed=2.5", "de_DE.UTF-8"));
         }
     }
 }

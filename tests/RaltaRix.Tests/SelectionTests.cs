@@ -26,6 +26,7 @@ namespace RaltaRix.Tests {
             Assert.Equal("[B]", selection.ToString());
             selection[new Asset("B")] = true;
             Assert.Empty(selection);
+            Assert.Equal("[]", selection.ToString());
 
             selection[c] = true;
             selection.catalog = new Catalog("C");
@@ -34,6 +35,7 @@ namespace RaltaRix.Tests {
 
         [Fact]
         public void MultiSelectsAssetsOfItsCatalog() {
+            Assert.Equal("[]", new Multi().ToString());
             var selection = new Multi {catalog = catalog};
             selection[a] = true;
             selection["C"] = true;
@@ -97,14 +99,15 @@ namespace RaltaRix.Tests {
             Assert.True(multi.Intersects(single));
             Assert.False(single.Intersects(emptyMulti));
             Assert.False(emptySingle.Intersects(multi));
+            Assert.False(emptySingle.Intersects(new Single {catalog = catalog}));
             Assert.False(emptyMulti.Intersects(single));
             Assert.False(multi.Intersects(emptySingle));
 
             Assert.True(multi.Contains(single));
             Assert.True(multi.Contains(emptySingle));
             Assert.False(emptyMulti.Contains(single));
-            Assert.True(single.Contains(multi));
-            Assert.False(single.Contains(emptyMulti));
+            Assert.False(single.Contains(multi));
+            Assert.True(single.Contains(emptyMulti));
             multi[b] = false;
             Assert.False(single.Contains(multi));
             Assert.False(multi.Contains(single));
