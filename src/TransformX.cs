@@ -61,7 +61,7 @@ namespace RaltaRix {
             // worldPositionStays is false only for RectTransform targets. Position and rotation
             // are overwritten next, so the flag only decides whether localScale is adjusted to
             // keep the clone's world scale.
-            t.SetParent(target, target.transform as RectTransform == null);
+            t.SetParent(target, target as RectTransform == null);
             t.localPosition = pivot.position;
             t.localRotation = pivot.rotation;
             if (name != null) {
@@ -71,8 +71,8 @@ namespace RaltaRix {
         }
 
         public static Component InstantiateChild(this Transform root, Component prefab, string name = null, string dummyName = null) { return root.InstantiateChild(prefab, Pivot.identity, name, dummyName); }
-        public static GameObject InstantiateChild(this Transform root, GameObject prefab, Pivot pivot, string name = null, string dummyName = null) { var cm = root.InstantiateChild(prefab.transform, pivot, name, dummyName); return cm == null ? (GameObject) null : cm.gameObject; }
-        public static GameObject InstantiateChild(this Transform root, GameObject prefab, string name = null, string dummyName = null) { var cm = root.InstantiateChild(prefab.transform, name, dummyName); return cm == null ? (GameObject) null : cm.gameObject; }
+        public static GameObject InstantiateChild(this Transform root, GameObject prefab, Pivot pivot, string name = null, string dummyName = null) { var cm = root.InstantiateChild(prefab.transform, pivot, name, dummyName); return cm == null ? null : cm.gameObject; }
+        public static GameObject InstantiateChild(this Transform root, GameObject prefab, string name = null, string dummyName = null) { var cm = root.InstantiateChild(prefab.transform, name, dummyName); return cm == null ? null : cm.gameObject; }
 
         /// <summary>
         /// Reparents an existing object and zeroes its local position and rotation. Scale follows
@@ -84,7 +84,7 @@ namespace RaltaRix {
                 throw new ArgumentException("Child '" + dummyName + "' not found.");
             }
 
-            child.transform.SetParent(target, target.transform as RectTransform == null);
+            child.transform.SetParent(target, target as RectTransform == null);
             child.transform.localPosition = Vector3.zero;
             child.transform.localRotation = Quaternion.identity;
             return child;
@@ -118,8 +118,6 @@ namespace RaltaRix {
                     yield return c;
                 }
             }
-
-            yield break;
         }
 
         #endregion
@@ -151,20 +149,20 @@ namespace RaltaRix {
         public static Transform[] GetHierarchy(this Transform t) {
             // Two passes: count the ancestors, then fill from the end. For A/B/C, C gives [A, B],
             // and the transform itself is left out.
-            var children = 0;
+            var parents = 0;
             var s = t;
             while (s.parent != null) {
                 s = s.parent;
-                children++;
+                parents++;
             }
 
-            var modules = new Transform[children];
+            var hierarchy = new Transform[parents];
             s = t;
-            while (children-- > 0) {
-                s = modules[children] = s.parent;
+            while (parents-- > 0) {
+                s = hierarchy[parents] = s.parent;
             }
 
-            return modules;
+            return hierarchy;
         }
         /// <summary>
         /// Fills results without allocating and returns how many entries were written. At most
@@ -172,20 +170,20 @@ namespace RaltaRix {
         /// length-3 array gets [B, C, D] and 3. An empty array returns 0.
         /// </summary>
         public static int GetHierarchyNA(this Transform t, Transform[] results) {
-            var children = 0;
+            var parents = 0;
             var s = t;
             while (s.parent != null) {
                 s = s.parent;
-                children++;
+                parents++;
             }
 
-            children = Mathf.Min(children, results.Length);
+            parents = Mathf.Min(parents, results.Length);
             s = t;
-            for (var i = children-1; i >= 0; i--) {
+            for (var i = parents-1; i >= 0; i--) {
                 s = results[i] = s.parent;
             }
 
-            return children;
+            return parents;
         }
         /// <summary>
         /// Returns the transform that is the shared root for all the transforms.
@@ -205,14 +203,14 @@ namespace RaltaRix {
                 return transforms[0];
             }
 
-            var hierarchy = transforms[0].transform.GetHierarchy().AsEnumerable();
+            var hierarchy = transforms[0].GetHierarchy().AsEnumerable();
             foreach (var component in transforms) {
                 hierarchy = hierarchy.Intersect(component.GetHierarchy());
             }
 
             // Intersect keeps the root-first order of the first list, so the last element is the
             // deepest shared ancestor.
-            return hierarchy.ToArray().LastOrDefault();
+            return hierarchy.LastOrDefault();
         }
 
         #endregion
