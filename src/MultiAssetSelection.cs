@@ -8,7 +8,7 @@ namespace RaltaRix {
     /// <summary>
     /// Smallest MultiAssetSelection for generic storage.
     /// </summary>
-    [System.Serializable] public abstract class MultiAssetSelection<TTemplate> : IAssetSelection, IEnumerable<UnityEngine.Object> where TTemplate : UnityEngine.Object {
+    [Serializable] public abstract class MultiAssetSelection<TTemplate> : IAssetSelection, IEnumerable<UnityEngine.Object> where TTemplate : UnityEngine.Object {
         public void LoadCatalog(string path) {
             // A resource that is not an IAssetList<TTemplate> sets the catalog to null. A changed
             // catalog empties the selection.
@@ -44,9 +44,9 @@ namespace RaltaRix {
 
         public IAssetList<TTemplate> catalog { get { return _catalog.value; } set { SetCatalog(value); } }
 
-        [SerializeField] private MultiAssetSelection<TTemplate>.ICatalogProxy _catalog = new MultiAssetSelection<TTemplate>.ICatalogProxy();
+        [SerializeField] private ICatalogProxy _catalog = new ICatalogProxy();
         
-        [Serializable] private class ICatalogProxy : IProxy<IAssetList<TTemplate>, MultiAssetSelection<TTemplate>.ICatalogProxy> { }
+        [Serializable] private class ICatalogProxy : IProxy<IAssetList<TTemplate>, ICatalogProxy> { }
         [SerializeField] private List<TTemplate> selection = new List<TTemplate>();
 
         public bool this[TTemplate asset] {
@@ -81,24 +81,24 @@ namespace RaltaRix {
                     return;
                 }
 
-                var assetToAdd = default(TTemplate);
+                var namedAsset = default(TTemplate);
                 // Matches by name against the catalog. When names repeat the last one wins, and no
                 // match leaves the selection unchanged.
                 foreach (var asset in this.catalog.assets) {
                     if (asset.name == assetName) {
-                        assetToAdd = asset;
+                        namedAsset = asset;
                     }
                 }
 
-                if (assetToAdd == null) {
+                if (namedAsset == null) {
                     return;
                 }
 
-                if (value && !selection.Contains(assetToAdd)) {
-                    selection.Add(assetToAdd);
+                if (value && !selection.Contains(namedAsset)) {
+                    selection.Add(namedAsset);
                 }
-                else if (!value && selection.Contains(assetToAdd)) {
-                    selection.Remove(assetToAdd);
+                else if (!value && selection.Contains(namedAsset)) {
+                    selection.Remove(namedAsset);
                 }
             }
         }
@@ -155,12 +155,12 @@ namespace RaltaRix {
         /// True only if every asset of other is selected. An empty other gives true.
         /// </summary>
         public bool Contains(IAssetSelection other) {
-            var recursiveContainment = true;
+            var contains = true;
             foreach (var asset in other) {
-                recursiveContainment &= selection.Contains(asset);
+                contains &= selection.Contains(asset);
             }
 
-            return recursiveContainment;
+            return contains;
         }
 
         public IEnumerator<UnityEngine.Object> GetEnumerator() { foreach (var asset in selection) {yield return asset;} }

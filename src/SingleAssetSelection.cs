@@ -25,16 +25,14 @@ namespace RaltaRix {
         }
 
         public override string ToString() {
-            var text = "";
-            text += "[" + (this.selection != null ? this.selection.name : "") + "]";
-            return text;
+            return "[" + (this.selection != null ? this.selection.name : "") + "]";
         }
         
         public IAssetList<TTemplate> catalog { get { return _catalog.value; } set { SetCatalog(value); } }
 
-        [SerializeField] private SingleAssetSelection<TTemplate>.ICatalogProxy _catalog = new SingleAssetSelection<TTemplate>.ICatalogProxy();
+        [SerializeField] private ICatalogProxy _catalog = new ICatalogProxy();
         
-        [Serializable] private class ICatalogProxy : IProxy<IAssetList<TTemplate>, SingleAssetSelection<TTemplate>.ICatalogProxy> { }
+        [Serializable] private class ICatalogProxy : IProxy<IAssetList<TTemplate>, ICatalogProxy> { }
         [SerializeField] private TTemplate selection;
 
         public bool this[TTemplate asset] {
