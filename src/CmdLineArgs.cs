@@ -13,18 +13,18 @@ namespace RaltaRix {
         private static bool parsed;
 
         private static void Parse() {
-            foreach (var it in Environment.GetCommandLineArgs()) {
+            foreach (var arg in Environment.GetCommandLineArgs()) {
                 // Leading '-' are trimmed, so "-a", "--a" and "a" share one key, and the program
                 // path becomes a key too. "a=b" maps a to b, "a" maps to null, and anything with
                 // more than one '=' is skipped.
-                var res = it.TrimStart(prefixes).Split(separators);
+                var parts = arg.TrimStart(prefixes).Split(separators);
 
-                switch (res.Length) {
+                switch (parts.Length) {
                     case 0:
                         continue;
                     case 1:
                         // A repeated key takes the later value.
-                        args[res[0]] = null;
+                        args[parts[0]] = null;
                         continue;
                     case 2:
                         break;
@@ -32,7 +32,7 @@ namespace RaltaRix {
                         continue;
                 }
 
-                args[res[0]] = res[1];
+                args[parts[0]] = parts[1];
             }
 
             parsed = true;
